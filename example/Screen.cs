@@ -1,0 +1,47 @@
+// The host's `screen`: each active object's path that shows something.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Screen
+{
+    public static void Print(Transform node, string parentPath)
+    {
+        if (!node.gameObject.activeSelf)
+            return;
+        string path = parentPath + node.name;
+        var shows = new List<string>();
+        foreach (var component in node.GetComponents<Component>())
+        {
+            switch (component)
+            {
+                case Text text when text.enabled && text.text.Length > 0:
+                    shows.Add($"text \"{text.text}\"" + Tint(text.color));
+                    break;
+                case TMPro.TextMeshProUGUI tmp when tmp.enabled && tmp.text.Length > 0:
+                    shows.Add($"text \"{tmp.text}\"" + Tint(tmp.color));
+                    break;
+                case Image image when image.enabled && image.fillAmount < 1f:
+                    shows.Add($"fill {image.fillAmount:0.00}" + Tint(image.color));
+                    break;
+                case Toggle toggle:
+                    shows.Add(toggle.isOn ? "toggle on" : "toggle off");
+                    break;
+            }
+        }
+        if (shows.Count > 0)
+            Console.WriteLine($"{path}: {string.Join(", ", shows)}");
+        foreach (Transform child in node)
+            Print(child, path + "/");
+    }
+
+    private static string Tint(Color color)
+    {
+        if (color == Color.white)
+            return "";
+        if (color == Color.red)
+            return " (red)";
+        return color.a < 1f ? $" (alpha {color.a:0.##})" : $" ({color})";
+    }
+}

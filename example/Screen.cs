@@ -28,6 +28,9 @@ public static class Screen
                 case Toggle toggle:
                     shows.Add(toggle.isOn ? "toggle on" : "toggle off");
                     break;
+                case DisplayChildSwitchTool tool when tool._Index < node.childCount:
+                    shows.Add($"switch shows {tool._Index} {node.GetChild(tool._Index).name}");
+                    break;
             }
         }
         if (shows.Count > 0)

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-public static class StringExtensions
+public static partial class StringExtensions
 {
     /// <summary>
     /// The string as an int, else the default.

@@ -15,6 +15,10 @@ public class GameEntry : MonoBehaviour
     {
         _Ctrls = new IGameCtrl[]
         {
+            Singleton<LocalConfigsCtrl>.Instance,
+            Singleton<LocalDataCtrl>.Instance,
+            Singleton<PlayerDataCtrl>.Instance,
+            Singleton<GameView.RiddleCtrl>.Instance,
         };
         foreach (var ctrl in _Ctrls)
             ctrl.Initialize();

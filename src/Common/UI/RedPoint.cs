@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace RedPoint
+{
+    public enum RedPointType
+    {
+        MissionComplete,
+        NewCharacter,
+    }
+
+    public class RedPointArgs
+    {
+        public string _Message;
+        public bool _HasCheck;
+    }
+
+    public class RedPointItem
+    {
+        public RedPointType _Type;
+        public RedPointArgs _Args;
+    }
+
+    public class RedPointData
+    {
+        private readonly List<RedPointItem> _Items = new List<RedPointItem>();
+
+        public List<RedPointItem> Find(RedPointType type)
+        {
+            return _Items.Where(x => x._Type == type).ToList();
+        }
+
+        public void Add(RedPointType type, string message)
+        {
+            _Items.Add(new RedPointItem { _Type = type, _Args = new RedPointArgs { _Message = message } });
+        }
+
+        public void Check(RedPointType type, string message)
+        {
+            foreach (var item in Find(type).Where(x => x._Args._Message == message))
+                item._Args._HasCheck = true;
+        }
+
+        public bool HasUnchecked(string message)
+        {
+            return _Items.Any(x => !x._Args._HasCheck && x._Args._Message == message);
+        }
+    }
+
+    public class RedPointManager : Singleton<RedPointManager>
+    {
+        public RedPointData _RedPointData = new RedPointData();
+    }
+
+    /// <summary>
+    /// Shows its badge while an unchecked red point with its message exists.
+    /// </summary>
+    public class RedPointReceiverMeet : MonoBehaviour
+    {
+        public string _NeedMessage;
+        public Transform _Badge;
+
+        public void UpdateState()
+        {
+            _Badge.gameObject.SetActive(Singleton<RedPointManager>.Instance._RedPointData.HasUnchecked(_NeedMessage));
+        }
+    }
+
+    public class RedPointReceiverSimple : RedPointReceiverMeet
+    {
+        public void SetMessage(string message)
+        {
+            _NeedMessage = message;
+            UpdateState();
+        }
+    }
+}

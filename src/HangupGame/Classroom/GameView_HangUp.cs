@@ -1,0 +1,6 @@
+/// <summary>
+/// The classroom.
+/// </summary>
+public class GameView_HangUp : BaseGameView
+{
+}

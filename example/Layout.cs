@@ -32,12 +32,10 @@ public static partial class Layout
         patrol._HintGift = Label("HintGift", patrol.transform, "礼物").transform;
         var classroom = Button("EnterClassroomButton", main, "进入教室").gameObject.AddComponent<EnterClassroomButton>();
         classroom._Button = classroom.GetComponent<UIButton>();
-        BuildMainScreen(main);
+        BuildCharacters(main);
 
         root.SetActive(true);
     }
-
-    static partial void BuildMainScreen(Transform main);
 
     private static void RegisterWindows()
     {
@@ -49,22 +47,25 @@ public static partial class Layout
         Window<Pop_Setting>("Pop_Setting", "设置");
         var chooseLevel = Window<Window_ChooseLevel>("Window_ChooseLevel", "选择关卡");
         chooseLevel._PageText = Label("Page", chooseLevel.transform, "");
-        RegisterMoreWindows();
     }
-
-    static partial void RegisterMoreWindows();
 
     /// <summary>A window prefab with its title, and its close button when it is a pop.</summary>
     private static T Window<T>(string name, string title) where T : Component
     {
-        var prefab = new GameObject(name);
-        prefab.transform.SetParent(EngineHost.PrefabRoot, false);
-        EngineHost.RegisterPrefab($"prefabs/{name}", prefab);
+        var prefab = Prefab(name);
         var window = prefab.AddComponent<T>();
         Label("Title", prefab.transform, title);
         if (window is BasePopWindow pop)
             pop._CloseButton = Button("Close", prefab.transform, "关闭");
         return window;
+    }
+
+    private static GameObject Prefab(string name)
+    {
+        var prefab = new GameObject(name);
+        prefab.transform.SetParent(EngineHost.PrefabRoot, false);
+        EngineHost.RegisterPrefab($"prefabs/{name}", prefab);
+        return prefab;
     }
 
     private static GameObject Node(string name, Transform parent)
@@ -79,6 +80,11 @@ public static partial class Layout
         var label = Node(name, parent).AddComponent<Text>();
         label.text = text;
         return label;
+    }
+
+    private static Image Picture(string name, Transform parent)
+    {
+        return Node(name, parent).AddComponent<Image>();
     }
 
     private static UIButton Button(string name, Transform parent, string label)

@@ -22,8 +22,8 @@ public static class Screen
                 case TMPro.TextMeshProUGUI tmp when tmp.enabled && tmp.text.Length > 0:
                     shows.Add($"text \"{tmp.text}\"" + Tint(tmp.color));
                     break;
-                case Image image when image.enabled && image.fillAmount < 1f:
-                    shows.Add($"fill {image.fillAmount:0.00}" + Tint(image.color));
+                case Image image when image.enabled && (image.fillAmount < 1f || image.color != Color.white):
+                    shows.Add(image.fillAmount < 1f ? $"fill {image.fillAmount:0.00}" + Tint(image.color) : "image" + Tint(image.color));
                     break;
                 case Toggle toggle:
                     shows.Add(toggle.isOn ? "toggle on" : "toggle off");

@@ -26,7 +26,7 @@ namespace Character
 		public override void SetStyle(CharacterConfig _CharacterConfig)
 		{
 			base.SetStyle(_CharacterConfig);
-			OwnCharacterData = Singleton<GameDataManager>.Instance._PlayState.OwnCharacterState.GetCharacter(_CharacterConfig.ID);
+			OwnCharacterData = Singleton<LocalDataCtrl>.Instance._PlayState.OwnCharacterState.GetCharacter(_CharacterConfig.ID);
 			// The row for the current level must exist, because data.Bonus is read unguarded. A
 			// missing next row means max level.
 			var data = _CharacterConfig.FindLevelUpData(OwnCharacterData.Level);

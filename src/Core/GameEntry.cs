@@ -19,6 +19,9 @@ public class GameEntry : MonoBehaviour
             Singleton<LocalDataCtrl>.Instance,
             Singleton<PlayerDataCtrl>.Instance,
             Singleton<GameView.RiddleCtrl>.Instance,
+            Singleton<Sign.SignCtrl>.Instance,
+            Singleton<Character.CharacterCtrl>.Instance,
+            Singleton<Teacher.TeacherCharacterCtrl>.Instance,
         };
         foreach (var ctrl in _Ctrls)
             ctrl.Initialize();

@@ -32,6 +32,7 @@ public class GameConfig
     public int UnlockLevel_Classroom;
     public int UnlockLevel_TeacherOffice;
     public int UnlockLevel_Excavate;
+    public int UnlockLevel_Character;
 }
 
 // Namespaces that the game's files import and that hold nothing here.

@@ -75,6 +75,9 @@ public class LocalDataCtrl : BaseCtrl<LocalDataCtrl>
 public class PlayState
 {
     public PlayRiddleStates PlayRiddleStates = new PlayRiddleStates();
+    public Character.OwnCharacterState OwnCharacterState = new Character.OwnCharacterState();
+    public List<Teacher.TeacherState> TeacherStates = new List<Teacher.TeacherState>();
+    public Sign.SignRecord SignRecord = new Sign.SignRecord();
 }
 
 [Serializable]

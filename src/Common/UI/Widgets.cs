@@ -66,7 +66,11 @@ public class DynamicInfinityList : MonoBehaviour
     public void SetDataProvider(IList data)
     {
         while (_Items.Count < data.Count)
-            _Items.Add(Instantiate(_ItemPrefab, _Content));
+        {
+            var item = Instantiate(_ItemPrefab, _Content);
+            item.name = $"{_ItemPrefab.name}_{_Items.Count}";
+            _Items.Add(item);
+        }
         for (int i = 0; i < _Items.Count; i++)
         {
             _Items[i].gameObject.SetActive(i < data.Count);

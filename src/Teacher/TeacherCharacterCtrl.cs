@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using Character;
+using RedPoint;
+
+namespace Teacher
+{
+    /// <summary>
+    /// The teachers of the teacher office (a part of the game not in this code): their config and
+    /// saved state.
+    /// </summary>
+    public class TeacherCharacterCtrl : BaseCtrl<TeacherCharacterCtrl>
+    {
+        [Serializable]
+        private class TeacherConfigs
+        {
+            public List<TeacherConfig> teacherConfigs;
+        }
+
+        [Serializable]
+        public class TeacherConfig
+        {
+            public string ID;
+            public string NameID;
+            public string UnlockType;
+            public string UnlockValue;
+        }
+
+        private List<TeacherConfig> _Configs;
+
+        public List<TeacherState> _TeacherStates => Singleton<LocalDataCtrl>.Instance._PlayState.TeacherStates;
+
+        protected override void Initialize()
+        {
+            _Configs = LocalConfigsCtrl.Load<TeacherConfigs>("Teachers").teacherConfigs;
+        }
+
+        protected override void OnGameStart()
+        {
+        }
+
+        public TeacherState FindState(string id)
+        {
+            var state = _TeacherStates.Find(x => x.ID == id);
+            if (null == state)
+                _TeacherStates.Add(state = new TeacherState { ID = id });
+            return state;
+        }
+
+        /// <summary>
+        /// A locked teacher whose unlock is met joins, with a red point and a message.
+        /// </summary>
+        public void CheckUnmakesurePop()
+        {
+            foreach (var config in _Configs)
+            {
+                var state = FindState(config.ID);
+                if (state.IsUnlock || !CharacterCtrl.IsUnlockMet((CharacterUnlockType)config.UnlockType.ToInt(), config.UnlockValue))
+                    continue;
+                state.IsUnlock = true;
+                Singleton<LocalDataCtrl>.Instance.SavePlayState();
+                Singleton<RedPointManager>.Instance._RedPointData.Add(RedPointType.NewCharacter, config.ID);
+                UIRoot.Instance.ShowMessageCenter(string.Format("Msg_Teacher_Unlock".ToLanguage(), config.NameID.ToLanguage()));
+            }
+        }
+    }
+
+    [Serializable]
+    public class TeacherState
+    {
+        public string ID;
+        public bool IsUnlock;
+        public int Level;
+    }
+}

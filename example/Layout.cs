@@ -45,6 +45,9 @@ public static partial class Layout
         Window<GameView_HangUp>("GameView_HangUp", "教室");
         Window<Pop_Sign>("Pop_Sign", "签到");
         Window<Pop_Setting>("Pop_Setting", "设置");
+        var notification = Window<GameNotification.Pop_LocalNotification>("Pop_LocalNotification", "开启通知");
+        Label("Text", notification.transform, "开启通知，不错过任何奖励");
+        notification._Button = Button("Open", notification.transform, "去开启");
         var chooseLevel = Window<Window_ChooseLevel>("Window_ChooseLevel", "选择关卡");
         chooseLevel._PageText = Label("Page", chooseLevel.transform, "");
     }

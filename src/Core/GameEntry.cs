@@ -22,12 +22,18 @@ public class GameEntry : MonoBehaviour
             Singleton<Sign.SignCtrl>.Instance,
             Singleton<Character.CharacterCtrl>.Instance,
             Singleton<Teacher.TeacherCharacterCtrl>.Instance,
+            Singleton<GameNotification.LocalNotificationCtrl>.Instance,
         };
         foreach (var ctrl in _Ctrls)
             ctrl.Initialize();
         foreach (var ctrl in _Ctrls)
             ctrl.OnGameStart();
         _Day = TimeHelp.GetStampDay(TimeHelp.NowTimeStampTicks);
+    }
+
+    private void Start()
+    {
+        Singleton<GameNotification.LocalNotificationCtrl>.Instance.AutoPopAtFirst();
     }
 
     private void Update()

@@ -17,6 +17,14 @@ namespace Sign
         protected override void OnGameStart()
         {
         }
+
+        /// <summary>
+        /// Today is among the signed dates.
+        /// </summary>
+        public bool HasSign()
+        {
+            return signRecord._SignData.Contains(TimeHelp.NowDateTime.ToString("yyyy-MM-dd"));
+        }
     }
 
     [Serializable]

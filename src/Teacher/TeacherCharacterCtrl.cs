@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Character;
 using RedPoint;
 
@@ -48,6 +49,38 @@ namespace Teacher
         }
 
         /// <summary>
+        /// The shortest level-up cooldown still running.
+        /// </summary>
+        public bool GetMinLevelUpCd(out int delaySecond)
+        {
+            int now = TimeHelp.NowTimeStampTicks;
+            var running = _TeacherStates.Where(x => x.LevelUpCdEndStamp > now).ToList();
+            delaySecond = running.Count > 0 ? running.Min(x => x.LevelUpCdEndStamp) - now : 0;
+            return running.Count > 0;
+        }
+
+        /// <summary>
+        /// The running preparation that ends last.
+        /// </summary>
+        public bool GetPreparingTimeLargest(out string teacherID)
+        {
+            int now = TimeHelp.NowTimeStampTicks;
+            var last = _TeacherStates.Where(x => x.PrepareStartStamp + x.PrepareTotalSecond > now)
+                .OrderByDescending(x => x.PrepareStartStamp + x.PrepareTotalSecond).FirstOrDefault();
+            teacherID = last?.ID;
+            return null != last;
+        }
+
+        /// <summary>
+        /// The preparation's elapsed and total seconds.
+        /// </summary>
+        public void GetPrepareTime(string teacherID, out (int, int) time)
+        {
+            var state = FindState(teacherID);
+            time = (TimeHelp.NowTimeStampTicks - state.PrepareStartStamp, state.PrepareTotalSecond);
+        }
+
+        /// <summary>
         /// A locked teacher whose unlock is met joins, with a red point and a message.
         /// </summary>
         public void CheckUnmakesurePop()
@@ -71,5 +104,11 @@ namespace Teacher
         public string ID;
         public bool IsUnlock;
         public int Level;
+        /// <summary>
+        /// Unix seconds: the level-up cooldown's end, and the preparation's start.
+        /// </summary>
+        public int LevelUpCdEndStamp;
+        public int PrepareStartStamp;
+        public int PrepareTotalSecond;
     }
 }

@@ -33,6 +33,16 @@ public class GameConfig
     public int UnlockLevel_TeacherOffice;
     public int UnlockLevel_Excavate;
     public int UnlockLevel_Character;
+
+    /// <summary>
+    /// The offline bonus stops growing after this many minutes.
+    /// </summary>
+    public int LimitOutlineBonus;
+    public int MaxHP;
+    /// <summary>
+    /// Seconds to recover one HP.
+    /// </summary>
+    public int HpRecoverSecond;
 }
 
 // Namespaces that the game's files import and that hold nothing here.

@@ -86,6 +86,10 @@ public class PlayerData
     public string LearnPoint = "0";
     public int HP;
     public int StarPoint;
+    /// <summary>
+    /// When the offline bonus was last taken (Unix seconds).
+    /// </summary>
+    public int OffLineBonusStamp;
 }
 
 /// <summary>

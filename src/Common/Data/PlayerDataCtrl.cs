@@ -31,6 +31,14 @@ public class PlayerDataCtrl : BaseCtrl<PlayerDataCtrl>
         return true;
     }
 
+    /// <summary>
+    /// Seconds since the offline bonus was last taken.
+    /// </summary>
+    public float GetOutLineTimeSecond()
+    {
+        return TimeHelp.NowTimeStampTicks - _PlayerData.OffLineBonusStamp;
+    }
+
     public void AppendHp(int hp)
     {
         _PlayerData.HP += hp;
@@ -41,5 +49,18 @@ public class PlayerDataCtrl : BaseCtrl<PlayerDataCtrl>
     {
         _PlayerData.StarPoint += starPoint;
         Singleton<LocalDataCtrl>.Instance.SavePlayState();
+    }
+}
+
+public static class HPHelper
+{
+    /// <summary>
+    /// Seconds until HP is full; 0 when it is.
+    /// </summary>
+    public static int GetFullHpNeedSecond()
+    {
+        var config = Singleton<LocalConfigsCtrl>.Instance._GameConfig;
+        int missing = config.MaxHP - Singleton<PlayerDataCtrl>.Instance._PlayerData.HP;
+        return System.Math.Max(0, missing) * config.HpRecoverSecond;
     }
 }

@@ -42,7 +42,7 @@ public static partial class Layout
         Window<Window_TeacherOffice>("Window_TeacherOffice", "教师办公室");
         Window<GameView_Riddle>("GameView_Riddle", "出题");
         Window<GameView_Educate>("GameView_Educate", "开始游戏");
-        Window<GameView_HangUp>("GameView_HangUp", "教室");
+        BuildClassroom(Window<GameView_HangUp>("GameView_HangUp", "教室"));
         Window<Pop_Sign>("Pop_Sign", "签到");
         Window<Pop_Setting>("Pop_Setting", "设置");
         var notification = Window<GameNotification.Pop_LocalNotification>("Pop_LocalNotification", "开启通知");
@@ -88,6 +88,11 @@ public static partial class Layout
     private static Image Picture(string name, Transform parent)
     {
         return Node(name, parent).AddComponent<Image>();
+    }
+
+    private static TMPro.TextMeshProUGUI Tmp(string name, Transform parent)
+    {
+        return Node(name, parent).AddComponent<TMPro.TextMeshProUGUI>();
     }
 
     private static UIButton Button(string name, Transform parent, string label)

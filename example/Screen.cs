@@ -1,6 +1,7 @@
 // The host's `screen`: each active object's path that shows something.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,8 +23,11 @@ public static class Screen
                 case TMPro.TextMeshProUGUI tmp when tmp.enabled && tmp.text.Length > 0:
                     shows.Add($"text \"{tmp.text}\"" + Tint(tmp.color));
                     break;
-                case Image image when image.enabled && (image.fillAmount < 1f || image.color != Color.white):
-                    shows.Add(image.fillAmount < 1f ? $"fill {image.fillAmount:0.00}" + Tint(image.color) : "image" + Tint(image.color));
+                case Image image when image.enabled && (image.fillAmount < 1f || image.color != Color.white || IsGrey(image)):
+                    shows.Add((image.fillAmount < 1f ? $"fill {image.fillAmount:0.00}" : "image") + Tint(image.color) + (IsGrey(image) ? " grey" : ""));
+                    break;
+                case Animator animator when animator.playedState != null || animator.bools.Any(x => x.Value):
+                    shows.Add("animator " + string.Join(" ", animator.bools.Where(x => x.Value).Select(x => x.Key).Prepend(animator.playedState).Where(x => x != null)));
                     break;
                 case Toggle toggle:
                     shows.Add(toggle.isOn ? "toggle on" : "toggle off");
@@ -38,6 +42,8 @@ public static class Screen
         foreach (Transform child in node)
             Print(child, path + "/");
     }
+
+    private static bool IsGrey(Image image) => image.material != null && image.material.name.EndsWith("Grey");
 
     private static string Tint(Color color)
     {

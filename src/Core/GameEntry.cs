@@ -22,6 +22,8 @@ public class GameEntry : MonoBehaviour
             Singleton<Sign.SignCtrl>.Instance,
             Singleton<Character.CharacterCtrl>.Instance,
             Singleton<Teacher.TeacherCharacterCtrl>.Instance,
+            Singleton<HangupGame.ClassroomAbilityCtrl>.Instance,
+            Singleton<HangupGame.StudentCtrl>.Instance,
             Singleton<GameNotification.LocalNotificationCtrl>.Instance,
         };
         foreach (var ctrl in _Ctrls)

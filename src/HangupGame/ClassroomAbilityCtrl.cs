@@ -120,7 +120,7 @@ namespace HangupGame
 
         public float GetLvUpConsumeReduceMul()
         {
-            CharacterCtrl.Instance.GetCharacterBonus(1011, out float result, 1f);
+            CharacterCtrl.Instance.GetCharacterBonus(1011, out float result, 0f);
             // Bonus 1011 is a percentage discount: 20 gives 0.8, 100 or more gives 0, and
             // negatives clamp to 1.
             result = Mathf.Clamp(1 - result * 0.01f, 0, 1);

@@ -93,7 +93,7 @@ namespace HangupGame
             // Adds half the time left on the last shown bubble, or 0 if none. For example, 4
             // seconds left and a range of 2 to 5 gives 4 to 7 seconds.
             var lastShowTime = DialoguePop._LastShownPop?._ShownTimeLeft / 2 ?? 0;
-            _DiaPop_RandDelay = lastShowTime + Random.Range(_DiaPop_LifeTimeMin, _DiaPop_RandDelayMax);
+            _DiaPop_RandDelay = lastShowTime + Random.Range(_DiaPop_RandDelayMin, _DiaPop_RandDelayMax);
         }
 
         private void OnClassCommitteeCreated()

@@ -81,10 +81,10 @@ namespace UnityEngine
                     var b = colliders[j];
                     if ((a.isTrigger || b.isTrigger) && a.Overlaps(b)) now.Add((a, b));
                 }
-            foreach (var pair in now)
-                Touch(pair, _Contacts.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var pair in _Contacts.Where(p => !now.Contains(p)).ToList())
                 Touch(pair, "OnTriggerExit2D");
+            foreach (var pair in now)
+                Touch(pair, _Contacts.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             _Contacts.Clear();
             _Contacts.UnionWith(now);
         }

@@ -37,6 +37,3 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 }
-
-// Stand-in for UnityEngine.Assertions: the game's files import it and call nothing in it.
-namespace UnityEngine.Assertions { }

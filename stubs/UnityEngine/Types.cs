@@ -186,6 +186,8 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> _Bools = new Dictionary<string, bool>();
         public string playedState { get; private set; }
+        /// <summary>The bools set so far (stand-in only, for the host's screen).</summary>
+        public IReadOnlyDictionary<string, bool> bools => _Bools;
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => playedState = stateName;
         public void SetBool(string name, bool value) => _Bools[name] = value;
@@ -206,7 +208,8 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        [SerializeField] private bool m_IsTrigger;
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
     }
 
     /// <summary>An axis-aligned box at the object's world position; size scales with the object.</summary>

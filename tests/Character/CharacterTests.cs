@@ -1,6 +1,6 @@
 using System;
-using System.Linq;
 using Character;
+using static Saves;
 using Xunit;
 
 public class CharacterTests
@@ -10,11 +10,6 @@ public class CharacterTests
     private static string Save(string cleared, string owned, int stars, string signs = "") =>
         "{\"PlayState\":{\"PlayRiddleStates\":{\"_List\":[" + cleared + "]},\"OwnCharacterState\":{\"_List\":[" + owned +
         "]},\"SignRecord\":{\"_SignData\":[" + signs + "]}},\"PlayerData\":{\"StarPoint\":" + stars + "}}";
-
-    private static string Cleared(int count) =>
-        string.Join(",", Enumerable.Range(1001, count).Select(id => $"{{\"ID\":{id},\"ClearCount\":1}}"));
-
-    private static string Own(string id, int level) => $"{{\"ID\":\"{id}\",\"Level\":{level},\"IsUnlock\":true}}";
 
     [Fact]
     public void TheList_ShowsEachCharacterInItsStyle()

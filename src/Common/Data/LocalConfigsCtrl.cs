@@ -7,10 +7,12 @@ using UnityEngine;
 public class LocalConfigsCtrl : BaseCtrl<LocalConfigsCtrl>
 {
     public GameConfig _GameConfig;
+    public HangupItemConfigs _HangupItemConfigs;
 
     protected override void Initialize()
     {
         _GameConfig = Load<GameConfig>("GameConfig");
+        _HangupItemConfigs = Load<HangupItemConfigs>("HangupItems");
     }
 
     protected override void OnGameStart()
@@ -43,6 +45,22 @@ public class GameConfig
     /// Seconds to recover one HP.
     /// </summary>
     public int HpRecoverSecond;
+
+    public int MaxBookNumber;
+    /// <summary>
+    /// {min seconds awake before dozing, max seconds asleep}.
+    /// </summary>
+    public float[] SleepLimit;
+    /// <summary>
+    /// Levels an ability gains per click.
+    /// </summary>
+    public int m_HangupLevelUpTimes;
+    public string DiaPop_RandTimeMin;
+    public string DiaPop_RandTimeMax;
+    public string DiaPop_CountNormal;
+    public string DiaPop_CountSp;
+    public string DiaPop_LifeTimeMin;
+    public string DiaPop_LifeTimeMax;
 }
 
 // Namespaces that the game's files import and that hold nothing here.

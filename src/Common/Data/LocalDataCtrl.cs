@@ -78,6 +78,12 @@ public class PlayState
     public Character.OwnCharacterState OwnCharacterState = new Character.OwnCharacterState();
     public List<Teacher.TeacherState> TeacherStates = new List<Teacher.TeacherState>();
     public Sign.SignRecord SignRecord = new Sign.SignRecord();
+    public HangupItemStates HangupItemStates = new HangupItemStates();
+    public int TeacherRank;
+    /// <summary>
+    /// When the class committee's patrol ends (Unix seconds).
+    /// </summary>
+    public int ClassCommitteeEndStamp;
 }
 
 [Serializable]
@@ -90,6 +96,7 @@ public class PlayerData
     /// When the offline bonus was last taken (Unix seconds).
     /// </summary>
     public int OffLineBonusStamp;
+    public List<ClassmateData> studentTotal = new List<ClassmateData>();
 }
 
 /// <summary>

@@ -21,6 +21,7 @@ public static partial class Layout
         pop._List._ItemPrefab = item;
         item._RedPoint = item.gameObject.AddComponent<RedPointReceiverMeet>();
         item._RedPoint._Badge = Label("RedPoint", item.transform, "!").transform;
+        item._RedPoint._Type = RedPointType.NewCharacter;
         item.SwitchStyle = Node("SwitchStyle", item.transform).AddComponent<DisplayChildSwitchTool>();
         item.LockedState = StatePanel<ExceptionalStudentInfoRect_Locked>("Locked", item.SwitchStyle.transform);
         item.UnlockedState = StatePanel<ExceptionalStudentInfoRect_Unlocked>("Unlocked", item.SwitchStyle.transform);

@@ -56,6 +56,7 @@ public static partial class Layout
         mission._Tabs = Node("Tabs", mission.transform).AddComponent<DisplayChildSwitchTool>();
         Node("Missions", mission._Tabs.transform);
         Label("Text", Node("Achievements", mission._Tabs.transform).transform, "成就");
+        BuildMissions(mission);
         var bonus = Window<Pop_LvUpBonus>("Pop_LvUpBonus", "升级奖励");
         bonus._Icon = Picture("Icon", bonus.transform);
         bonus._Name = Label("Name", bonus.transform, "");

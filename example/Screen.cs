@@ -23,8 +23,9 @@ public static class Screen
                 case TMPro.TextMeshProUGUI tmp when tmp.enabled && tmp.text.Length > 0:
                     shows.Add($"text \"{tmp.text}\"" + Tint(tmp.color));
                     break;
-                case Image image when image.enabled && (image.fillAmount < 1f || image.color != Color.white || IsGrey(image)):
-                    shows.Add((image.fillAmount < 1f ? $"fill {image.fillAmount:0.00}" : "image") + Tint(image.color) + (IsGrey(image) ? " grey" : ""));
+                case Image image when image.enabled && (image.sprite != null || image.fillAmount < 1f || image.color != Color.white || IsGrey(image)):
+                    shows.Add((image.fillAmount < 1f ? $"fill {image.fillAmount:0.00}" : "image") + (image.sprite != null ? $" {image.sprite.name}" : "")
+                        + Tint(image.color) + (IsGrey(image) ? " grey" : ""));
                     break;
                 case Animator animator when animator.playedState != null || animator.bools.Any(x => x.Value):
                     shows.Add("animator " + string.Join(" ", animator.bools.Where(x => x.Value).Select(x => x.Key).Prepend(animator.playedState).Where(x => x != null)));

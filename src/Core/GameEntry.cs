@@ -24,6 +24,8 @@ public class GameEntry : MonoBehaviour
             Singleton<Teacher.TeacherCharacterCtrl>.Instance,
             Singleton<HangupGame.ClassroomAbilityCtrl>.Instance,
             Singleton<HangupGame.StudentCtrl>.Instance,
+            Singleton<RedPoint.RedPointManager>.Instance,
+            Singleton<DailyMission.DailyMissionCtrl>.Instance,
             Singleton<GameNotification.LocalNotificationCtrl>.Instance,
         };
         foreach (var ctrl in _Ctrls)

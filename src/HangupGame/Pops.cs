@@ -8,10 +8,15 @@ using UnityEngine.UI;
 public class Pop_Mission : BasePopWindow
 {
     public DisplayChildSwitchTool _Tabs;
+    public DynamicInfinityList _MissionList;
 
+    /// <summary>
+    /// Today's missions.
+    /// </summary>
     public void OpenMission()
     {
         _Tabs.Display(0);
+        _MissionList.SetDataProvider(Singleton<DailyMission.DailyMissionCtrl>.Instance._ExcutingDailyMissions);
     }
 
     public void OpenAchieve()

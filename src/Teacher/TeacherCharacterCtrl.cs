@@ -25,6 +25,7 @@ namespace Teacher
             public string NameID;
             public string UnlockType;
             public string UnlockValue;
+            public int MaxLevel;
         }
 
         private List<TeacherConfig> _Configs;
@@ -46,6 +47,14 @@ namespace Teacher
             if (null == state)
                 _TeacherStates.Add(state = new TeacherState { ID = id });
             return state;
+        }
+
+        /// <summary>
+        /// Some teacher who joined is below the max level.
+        /// </summary>
+        public bool HasSbLevelNotFull()
+        {
+            return _Configs.Any(x => FindState(x.ID).IsUnlock && FindState(x.ID).Level < x.MaxLevel);
         }
 
         /// <summary>

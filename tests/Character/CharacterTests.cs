@@ -19,7 +19,7 @@ public class CharacterTests
         string screen = host.Run("click OpenCharacterListButton", "screen");
         // Locked: half-alpha icon and the condition; only the level-locked one has a button.
         Assert.Contains(Item + "4/SwitchStyle/Locked/Introduction_3: text \"通关第6关解锁\"", screen);
-        Assert.Contains(Item + "2/SwitchStyle/Locked/HeadIcon: image (alpha 0.5)", screen);
+        Assert.Contains(Item + "2/SwitchStyle/Locked/HeadIcon: image textures/CharIcon_1006 (alpha 0.5)", screen);
         Assert.Contains(Item + "2/SwitchStyle/Locked/Introduction_3: text \"集齐碎片解锁\"", screen);
         Assert.DoesNotContain(Item + "2/SwitchStyle/Locked/Button", screen);
         Assert.Contains(Item + "4/SwitchStyle/Locked/Button/Label", screen);

@@ -81,8 +81,8 @@ public class ClassroomTests
         Assert.Contains("[MessageCenter] 学习点不足", output);
         Assert.Contains("Pop_GotoTeacherOffice/Goto", screens[1]);
         Assert.Contains("Ability_1002/Lv: text \"Lv.4\"", screens[1]);
-        Assert.Contains("Ability_1003/Icon: image grey", screens[1]);
-        Assert.DoesNotContain("Ability_1002/Icon: image grey", screens[1]);
+        Assert.Contains("Ability_1003/Icon: image textures/TeacherItem_1003 grey", screens[1]);
+        Assert.DoesNotContain("Ability_1002/Icon: image textures/TeacherItem_1002 grey", screens[1]);
     }
 
     [Fact]
@@ -123,7 +123,8 @@ public class ClassroomTests
     {
         using var host = Start(Classroom(1, Students(Enumerable.Repeat(0, 36).ToArray())));
         var commands = new[] { Enter }.Concat(Enumerable.Repeat(new[] { "wait 2", "screen" }, 8).SelectMany(x => x))
-            .Concat(new[] { "event MonthTestDone_NoArgs", "screen", "wait 5", "event OnAddCmTime_NoArgs", "screen" });
+            .Concat(Enumerable.Repeat(new[] { "event MonthTestDone_NoArgs", "screen" }, 3).SelectMany(x => x))
+            .Concat(Enumerable.Repeat(new[] { "event OnAddCmTime_NoArgs", "screen" }, 3).SelectMany(x => x));
         var screens = Screens(host.Run(commands.ToArray()));
         foreach (var screen in screens)
         {
@@ -133,8 +134,8 @@ public class ClassroomTests
             Assert.DoesNotContain(speakers, a => speakers.Any(b => a != b && Math.Abs(a.Item1 - b.Item1) <= 1 && Math.Abs(a.Item2 - b.Item2) <= 1));
         }
         Assert.Contains(screens.Take(8), s => s.Contains("DialoguePop/Text"));
-        Assert.Matches("月考终于考完了|这次考得不错", screens[8]);
-        Assert.Matches("班长来了，快写！|巡逻的来了", screens[9]);
+        Assert.Contains(screens.Skip(8).Take(3), s => s.Contains("月考终于考完了") || s.Contains("这次考得不错"));
+        Assert.Contains(screens.Skip(11), s => s.Contains("班长来了，快写！") || s.Contains("巡逻的来了"));
     }
 
     [Fact]

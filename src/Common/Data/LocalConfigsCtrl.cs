@@ -8,11 +8,13 @@ public class LocalConfigsCtrl : BaseCtrl<LocalConfigsCtrl>
 {
     public GameConfig _GameConfig;
     public HangupItemConfigs _HangupItemConfigs;
+    public DailyMission.DailyMissionConfigs _DailyMissionConfigs;
 
     protected override void Initialize()
     {
         _GameConfig = Load<GameConfig>("GameConfig");
         _HangupItemConfigs = Load<HangupItemConfigs>("HangupItems");
+        _DailyMissionConfigs = Load<DailyMission.DailyMissionConfigs>("DailyMissions");
     }
 
     protected override void OnGameStart()

@@ -84,6 +84,7 @@ public class PlayState
     /// When the class committee's patrol ends (Unix seconds).
     /// </summary>
     public int ClassCommitteeEndStamp;
+    public DailyMission.DailyMissionState DailyMissionState = new DailyMission.DailyMissionState();
 }
 
 [Serializable]

@@ -42,15 +42,34 @@ namespace RedPoint
                 item._Args._HasCheck = true;
         }
 
-        public bool HasUnchecked(string message)
+        public bool HasUnchecked(RedPointType type, string message)
         {
-            return _Items.Any(x => !x._Args._HasCheck && x._Args._Message == message);
+            return Find(type).Any(x => !x._Args._HasCheck && x._Args._Message == message);
         }
     }
 
-    public class RedPointManager : Singleton<RedPointManager>
+    /// <summary>
+    /// The red points; a mission's shows from when it reaches its need until it is collected.
+    /// </summary>
+    public class RedPointManager : BaseCtrl<RedPointManager>
     {
         public RedPointData _RedPointData = new RedPointData();
+
+        protected override void Initialize()
+        {
+        }
+
+        protected override void OnGameStart()
+        {
+            EventCentre.AddListener<OnMissionProgressUpdateArgs>(GameEventType.OnMissionProgressUpdate, x =>
+            {
+                string id = x._Info._Config.ID;
+                if (x._Info.CheckMissionProgress() && !x._Info._MissionProgress.IsComplete && !_RedPointData.HasUnchecked(RedPointType.MissionComplete, id))
+                    _RedPointData.Add(RedPointType.MissionComplete, id);
+            });
+            EventCentre.AddListener<OnMissionCompleteArgs>(GameEventType.OnMissionComplete, x =>
+                _RedPointData.Check(RedPointType.MissionComplete, x._Info._Config.ID));
+        }
     }
 
     /// <summary>
@@ -58,12 +77,13 @@ namespace RedPoint
     /// </summary>
     public class RedPointReceiverMeet : MonoBehaviour
     {
+        public RedPointType _Type;
         public string _NeedMessage;
         public Transform _Badge;
 
         public void UpdateState()
         {
-            _Badge.gameObject.SetActive(Singleton<RedPointManager>.Instance._RedPointData.HasUnchecked(_NeedMessage));
+            _Badge.gameObject.SetActive(Singleton<RedPointManager>.Instance._RedPointData.HasUnchecked(_Type, _NeedMessage));
         }
     }
 

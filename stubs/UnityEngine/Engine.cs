@@ -187,17 +187,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float unscaled)
         {
             unscaledDeltaTime = unscaled;
             deltaTime = unscaled * timeScale;
-            unscaledTime += unscaled;
-            time += deltaTime;
-            frameCount++;
         }
     }
 }

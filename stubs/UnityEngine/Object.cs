@@ -173,18 +173,6 @@ namespace UnityEngine
             _parent.children.Remove(this);
             _parent.children.Add(this);
         }
-
-        // Finds a child by name, or by a path such as "a/b".
-        public Transform Find(string path)
-        {
-            Transform current = this;
-            foreach (var part in path.Split('/'))
-            {
-                current = current.children.FirstOrDefault(c => c.name == part);
-                if (current == null) return null;
-            }
-            return current;
-        }
     }
 
     public struct Rect

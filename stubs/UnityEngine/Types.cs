@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -72,7 +71,6 @@ namespace UnityEngine
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Abs(float f) => Math.Abs(f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         // Unity rounds halves to even, as Math.Round does.
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);

@@ -54,24 +54,24 @@ public class NavigationTests
             SceneUtility.GotoTeacherOffice();
             Assert.True(transition.activeSelf);
             TestGame.Frames(1);
-            Assert.True(IsOpen("Window_TeacherOffice"));
+            Assert.True(IsOpen<Window_TeacherOffice>());
 
             GameObject educateOnOpen = null;
             SceneUtility.GotoEducate(() => educateOnOpen = GameObject.FindObjectOfType<GameView_Educate>()?.gameObject);
             TestGame.Frames(1);
             Assert.NotNull(educateOnOpen);
-            Assert.True(IsOpen("Window_TeacherOffice"));
+            Assert.True(IsOpen<Window_TeacherOffice>());
 
             SceneUtility.GotoRiddle();
             TestGame.Frames(1);
-            Assert.True(IsOpen("GameView_Riddle"));
-            Assert.False(IsOpen("Window_TeacherOffice") || IsOpen("GameView_Educate"));
+            Assert.True(IsOpen<GameView_Riddle>());
+            Assert.False(IsOpen<Window_TeacherOffice>() || IsOpen<GameView_Educate>());
 
             bool chooseLevelOpen = false;
-            SceneUtility.GotoChooseLevel(() => chooseLevelOpen = IsOpen("Window_ChooseLevel"));
+            SceneUtility.GotoChooseLevel(() => chooseLevelOpen = IsOpen<Window_ChooseLevel>());
             TestGame.Frames(1);
             Assert.True(chooseLevelOpen);
-            Assert.False(IsOpen("GameView_Riddle"));
+            Assert.False(IsOpen<GameView_Riddle>());
 
             int shownPage = 0;
             Window_ChooseLevel.JumpToPage(1005, () => shownPage = GameObject.FindObjectOfType<Window_ChooseLevel>()._PageIndex);
@@ -88,15 +88,5 @@ public class NavigationTests
         }
     }
 
-    private static bool IsOpen(string name)
-    {
-        var layers = UIRoot.Instance;
-        foreach (var layer in new[] { layers._LayerWindow, layers._LayerGameView })
-        {
-            var window = layer.Find(name);
-            if (window != null && window.gameObject.activeSelf)
-                return true;
-        }
-        return false;
-    }
+    private static bool IsOpen<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>() != null;
 }

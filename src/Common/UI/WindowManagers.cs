@@ -149,10 +149,6 @@ public class BasePopWindow : MonoBehaviour
     }
 }
 
-public class BaseWindow : MonoBehaviour
-{
-}
-
 public class BaseGameView : MonoBehaviour
 {
     public bool IsOpen => gameObject.activeInHierarchy;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Utility;
 
 // Windows of parts of the game that are not in this code.
-public class Window_TeacherOffice : BaseWindow { }
+public class Window_TeacherOffice : MonoBehaviour { }
 public class GameView_Riddle : BaseGameView { }
 public class GameView_Educate : BaseGameView { }
 public class Pop_Sign : BasePopWindow { }
@@ -13,7 +13,7 @@ public class Pop_Setting : BasePopWindow { }
 /// <summary>
 /// The level window, one level a page; it opens at the first level not yet cleared.
 /// </summary>
-public class Window_ChooseLevel : BaseWindow
+public class Window_ChooseLevel : MonoBehaviour
 {
     public Text _PageText;
 

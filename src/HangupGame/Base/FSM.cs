@@ -23,13 +23,10 @@ public abstract class FSMState
 {
     private readonly Dictionary<Transition, StateID> _Transitions = new Dictionary<Transition, StateID>();
 
-    protected GameObject _LinkGo;
-
     public StateID ID { get; }
 
     protected FSMState(GameObject linkGo, StateID id)
     {
-        _LinkGo = linkGo;
         ID = id;
     }
 

@@ -72,7 +72,10 @@ public class ClassroomRulesTests
             TestGame.Frames(0.1f);
             Assert.NotEqual(position, item.transform.localPosition);
 
-            // The next bubble waits between the config's RandTimeMin and RandTimeMax (3 and 8).
+            // The next bubble waits between the config's RandTimeMin and RandTimeMax (3 and 8), plus
+            // half the time left on the last shown bubble: none once it is stopped.
+            DialoguePop._LastShownPop?.Stop();
+            Random.InitState(1);
             var diaPop = student._StudentDiaPop;
             var generate = typeof(StudentDiaPop).GetMethod("GenNewDiaPopDelay", BindingFlags.Instance | BindingFlags.NonPublic);
             var delays = Enumerable.Range(0, 200).Select(_ =>

@@ -66,6 +66,7 @@ namespace DailyMission
         private void OnPassDayInGame()
         {
             // A day change during play always redraws, without consulting CheckPassDay.
+            _DailyMissionState.LastTimeStampRecorded = TimeHelp.NowTimeStampTicks;
             ReGenerationMissionID();
             GenNowMissionsByID();
         }

@@ -74,7 +74,9 @@ public class CharacterTests
         Assert.Contains("[MessageCenter] 新的老师：李老师", output);
         Assert.Contains(Item + "3/RedPoint", output);
         Assert.Contains(Item + "3/SwitchStyle: switch shows 1 Unlocked", output);
-        Assert.DoesNotContain("[MessageCenter]", host.Run("wait 0.5"));
+        output = host.Run("wait 0.5", "click OpenCharacterListButton", "screen");
+        Assert.DoesNotContain("[MessageCenter]", output);
+        Assert.Contains(Item + "3/RedPoint", output);
     }
 
     [Fact]

@@ -99,6 +99,32 @@ public class DailyMissionTests
     }
 
     [Fact]
+    public void AReachedMissionsBadge_OutlastsARestart_UntilCollected()
+    {
+        using var host = Start(Now, "\"1001\",\"1014\"", "");
+        host.Run("event MonthTestDone_NoArgs", "quit");
+        var screens = host.Run((OpenMissions + $"\nscreen\nclick {Rows}1/Button\nscreen\nquit").Split('\n')).Split("> screen");
+        Assert.Contains(Rows + "1/RedPoint", screens[1]);
+        Assert.DoesNotContain(Rows + "1/RedPoint", screens[2]);
+    }
+
+    [Fact]
+    public void AnInGameDayChange_LeavesTodaysStamp_SoALaterStartKeepsTheProgress()
+    {
+        TestGame.Start();
+        var ctrl = Singleton<DailyMissionCtrl>.Instance;
+        // Started yesterday and still open at midnight.
+        ctrl._DailyMissionState.LastTimeStampRecorded -= 86400;
+        var entry = UnityEngine.Object.FindObjectOfType<GameEntry>();
+        TestGame.Set(entry, "_Day", TestGame.Get<int>(entry, "_Day") - 1);
+        TestGame.Frames(0.1f);
+        var mission = ctrl._ExcutingDailyMissions[0];
+        mission.SetProgress(1);
+        Assert.False(ctrl.CheckMissionIfReset());
+        Assert.Equal(1, mission._MissionProgress.CurrentCount);
+    }
+
+    [Fact]
     public void AWatchedVideo_Doubles_AndADayChangeDrawsAgain()
     {
         TestGame.Start();

@@ -85,6 +85,7 @@ public class PlayState
     /// </summary>
     public int ClassCommitteeEndStamp;
     public DailyMission.DailyMissionState DailyMissionState = new DailyMission.DailyMissionState();
+    public RedPoint.RedPointData RedPointData = new RedPoint.RedPointData();
 }
 
 [Serializable]

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -10,21 +11,28 @@ namespace RedPoint
         NewCharacter,
     }
 
+    [Serializable]
     public class RedPointArgs
     {
         public string _Message;
         public bool _HasCheck;
     }
 
+    [Serializable]
     public class RedPointItem
     {
         public RedPointType _Type;
         public RedPointArgs _Args;
     }
 
-    public class RedPointData
+    /// <summary>
+    /// Saved in the play state; a checked point is dropped when it is saved.
+    /// </summary>
+    [Serializable]
+    public class RedPointData : ISerializationCallbackReceiver
     {
-        private readonly List<RedPointItem> _Items = new List<RedPointItem>();
+        [SerializeField]
+        private List<RedPointItem> _Items = new List<RedPointItem>();
 
         public List<RedPointItem> Find(RedPointType type)
         {
@@ -46,6 +54,9 @@ namespace RedPoint
         {
             return Find(type).Any(x => !x._Args._HasCheck && x._Args._Message == message);
         }
+
+        public void OnBeforeSerialize() => _Items.RemoveAll(x => x._Args._HasCheck);
+        public void OnAfterDeserialize() { }
     }
 
     /// <summary>
@@ -53,7 +64,7 @@ namespace RedPoint
     /// </summary>
     public class RedPointManager : BaseCtrl<RedPointManager>
     {
-        public RedPointData _RedPointData = new RedPointData();
+        public RedPointData _RedPointData => Singleton<LocalDataCtrl>.Instance._PlayState.RedPointData;
 
         protected override void Initialize()
         {

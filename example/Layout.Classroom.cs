@@ -129,7 +129,7 @@ public static partial class Layout
         SetSerialized(render, "_SwitchStateStyle", style);
         render._BooksParent = Node("Books", render.transform).transform;
         for (int i = 0; i < 10; i++)
-            Picture("Book", render._BooksParent);
+            Picture("Book", render._BooksParent).sprite = Resources.Load<Sprite>("textures/Book");
         render.wakeUpEffect = Node("WakeUp", render.transform).AddComponent<Animator>();
     }
 

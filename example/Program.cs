@@ -13,6 +13,9 @@ public static class Program
 {
     public const int FramesPerSecond = 30;
 
+    /// <summary>An app in the background runs no frames.</summary>
+    private static bool _Paused;
+
     public static int Main(string[] args)
     {
         int seedIndex = Array.IndexOf(args, "--seed");
@@ -51,7 +54,7 @@ public static class Program
         {
             case "wait":
                 int frames = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * FramesPerSecond);
-                for (int i = 0; i < frames; i++)
+                for (int i = 0; i < frames && !_Paused; i++)
                     EngineHost.Frame(1f / FramesPerSecond);
                 break;
             case "click":
@@ -62,9 +65,11 @@ public static class Program
                     handler.OnPointerClick(new PointerEventData());
                 break;
             case "pause":
+                _Paused = true;
                 EngineHost.ApplicationPause(true);
                 break;
             case "resume":
+                _Paused = false;
                 EngineHost.ApplicationPause(false);
                 break;
             case "screen":

@@ -13,6 +13,9 @@ public sealed class Host : IDisposable
 {
     public string SaveFolder { get; } = Path.Combine(Path.GetTempPath(), "classroom-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>The locale the host runs in (LC_ALL), when set.</summary>
+    public string Culture { get; set; }
+
     public Host()
     {
         Directory.CreateDirectory(SaveFolder);
@@ -33,6 +36,7 @@ public sealed class Host : IDisposable
             WorkingDirectory = AppContext.BaseDirectory,
         };
         start.Environment["PERSISTENT_DATA_PATH"] = SaveFolder;
+        if (Culture != null) start.Environment["LC_ALL"] = Culture;
         using var process = Process.Start(start);
         var error = process.StandardError.ReadToEndAsync();
         process.StandardInput.Write(string.Join("\n", commands) + "\n");

@@ -59,8 +59,7 @@ namespace GameNotification
         /// </summary>
         public bool IosFirstPop
         {
-            // Only presence is checked, so a stored "False" also reads as true.
-            get { return !string.IsNullOrEmpty(Singleton<LocalDataCtrl>.Instance._GameSettings.Get(KEY_IOS_FIRSTPOP)); }
+            get { return "True" == Singleton<LocalDataCtrl>.Instance._GameSettings.Get(KEY_IOS_FIRSTPOP); }
             set
             {
                 Singleton<LocalDataCtrl>.Instance._GameSettings.Set(KEY_IOS_FIRSTPOP, value ? "True" : "False");

@@ -82,7 +82,8 @@ namespace GameNotification
             var signRecord = Singleton<Sign.SignCtrl>.Instance.signRecord._SignData;
             int signCount = signRecord.Count;
             // Example: bonusDay 3 with 2 sign records gives tomorrow at 18:00; 3 records and
-            // HasSign false gives today at 18:00; any other count schedules nothing.
+            // HasSign false gives today at 18:00 if it is not yet past; any other count schedules
+            // nothing.
             if (signCount == bonusDay - 1)
             {
                 offset = 1;
@@ -101,7 +102,7 @@ namespace GameNotification
             }
 
             delayS = GetDelay(offset, 18);
-            return true;
+            return delayS > 0;
         }
         /// <summary>
         /// 获取到达下次时间的倒计时

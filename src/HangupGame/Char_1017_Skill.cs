@@ -82,6 +82,11 @@ namespace HangupGame
         }
 
 
+        private void OnDestroy()
+        {
+            _Skill.Release();
+        }
+
         private void Update()
         {
             if (IsPaused)
@@ -117,7 +122,18 @@ namespace HangupGame
             InitIfNeed();
             // The window and students are looked up again whenever a student is gained, so ones
             // missing at construction are picked up later.
-            EventCentre.AddListener(GameEventType.OnGetStudent_NoArgs, ()=> { InitIfNeed(); });
+            EventCentre.AddListener(GameEventType.OnGetStudent_NoArgs, OnGetStudent);
+        }
+        void OnGetStudent()
+        {
+            InitIfNeed();
+        }
+        /// <summary>
+        /// Stops listening; called when the owning component is destroyed.
+        /// </summary>
+        public void Release()
+        {
+            EventCentre.RemoveListener(GameEventType.OnGetStudent_NoArgs, OnGetStudent);
         }
         /// <summary>
         /// Returns true only when the classroom window exists and has at least one active student.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Character;
 using Teacher.Professional;
 using UnityEngine;
@@ -60,13 +61,13 @@ namespace HangupGame
                 var strFmt = string.Format(config.BonusValue, itemLv);
                 if (rpn.Parse(strFmt))
                 {
-                    dataCache.lastValue = rpn.Evaluate().ToString();
+                    dataCache.lastValue = rpn.Evaluate().ToString(CultureInfo.InvariantCulture);
                 }
 
                 strFmt = string.Format(config.BonusValue2, itemLv);
                 if (rpn.Parse(strFmt))
                 {
-                    dataCache.lastValue2 = rpn.Evaluate().ToString();
+                    dataCache.lastValue2 = rpn.Evaluate().ToString(CultureInfo.InvariantCulture);
                 }
             }
 
@@ -104,7 +105,7 @@ namespace HangupGame
             string cost_result = "";
             if (rpn.Parse(string.Format(_HangupItemConfigs.Get(itemID).LvUpConsume, GetItemState(itemID).lv)))
             {
-                cost_result = rpn.Evaluate().ToString();
+                cost_result = rpn.Evaluate().ToString(CultureInfo.InvariantCulture);
             }
 
             float reduceMul = GetLvUpConsumeReduceMul();
@@ -112,7 +113,7 @@ namespace HangupGame
             if (reduceMul < 1)
             {
                 //x< 1, sub str
-                cost_result = BigDecimal.Mul(cost_result, reduceMul.ToString(), false);
+                cost_result = BigDecimal.Mul(cost_result, reduceMul.ToString(CultureInfo.InvariantCulture), false);
             }
 
             return cost_result;
@@ -171,10 +172,14 @@ namespace HangupGame
                 }
 
                 // item.lv is updated before the next payment, so each level is charged at the
-                // price of the level it starts from. The loop stops at the first failed payment
-                // and keeps the levels already bought.
+                // price of the level it starts from. The loop stops at the cap or at the first
+                // failed payment and keeps the levels already bought.
                 while (--needUpCount >= 0)
                 {
+                    if (int.TryParse(limit, out int cap) && nowLv + actualUpCount >= cap)
+                    {
+                        break;
+                    }
                     if (PayForLevelUp(itemID))
                     {
                         actualUpCount++;

@@ -25,7 +25,7 @@ namespace HangupGame
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            if (!other.name.Contains("student"))
+            if (!other.name.ToLower().Contains("student"))
             {
                 return;
             }
@@ -54,8 +54,10 @@ namespace HangupGame
                 return;
             }
 
-            // The timer only advances in Update while _TriggerStartFlag is set. With a delay of
-            // 0.1 that is about ten pulls a second.
+            // The timer only advances in Update while _TriggerStartFlag is set. Any student still
+            // touching sets it again after another collider leaves. With a delay of 0.1 that is
+            // about ten pulls a second.
+            _TriggerStartFlag = true;
             if (_TriggerStayTimer >= _TriggerDelay)
             {
                 _TriggerStayTimer = 0;
@@ -70,7 +72,8 @@ namespace HangupGame
 
         private void OnTriggerExit2D(Collider2D other)
         {
-            // This runs for any collider leaving, not only students, and stops the repeat timer.
+            // This runs for any collider leaving, not only students, and stops the repeat timer
+            // until the next stay of a student still touching.
             _TriggerStayTimer = 0;
             _TriggerStartFlag = false;
         }

@@ -1,4 +1,5 @@
 using ObjectPool;
+using System.Globalization;
 using UnityEngine;
 
 namespace HangupGame
@@ -49,12 +50,12 @@ namespace HangupGame
 			Singleton<Character.CharacterCtrl>.Instance.GetCharacterBonus(1009, out bonus, 0f);
 			// The character 1009 bonus is a percentage: 25 gives a speed of ×1.25.
 			float charBonus = 1 + bonus * .01f;
-			Rebound.moveSpeed = float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue) * charBonus;
+			Rebound.moveSpeed = float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue, CultureInfo.InvariantCulture) * charBonus;
 			// The same lastValue drives both speed and rotation. Rotation is floored at 0.1 so it
 			// is never 0.
-			Rebound.rotateBase = Mathf.Max(0.1f, float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue));//不能0
+			Rebound.rotateBase = Mathf.Max(0.1f, float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue, CultureInfo.InvariantCulture));//不能0
 			// The trigger delay comes from lastValue2 and is kept at least one frame long.
-			_Collector._TriggerDelay = Mathf.Max(Time.deltaTime, float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue2));
+			_Collector._TriggerDelay = Mathf.Max(Time.deltaTime, float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(ItemID).lastValue2, CultureInfo.InvariantCulture));
 		}
 
 	    private void OnLevelUp(OnItemLvUpArgs args)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Character;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -227,7 +228,7 @@ namespace HangupGame
                 var bookValue = Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(1003).lastValue;
                 // The payout is item 1003's bonus times _ExCharMul, e.g. "50" at a multiplier of
                 // 1.2 gives 60 points.
-                bookValue = BigDecimal.Mul(bookValue, _ExCharMul.ToString(), false);
+                bookValue = BigDecimal.Mul(bookValue, _ExCharMul.ToString(CultureInfo.InvariantCulture), false);
                 Singleton<PlayerDataCtrl>.Instance.AppendLearnPoint(bookValue, false);
 
                 PlayGetBookEffect();

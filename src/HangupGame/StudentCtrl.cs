@@ -2,6 +2,7 @@ using UnityEngine;
 using HangupGame;
 using GameConfigs;
 using System.Linq;
+using System.Globalization;
 
 namespace HangupGame
 {
@@ -90,7 +91,7 @@ namespace HangupGame
 		}
 		private void HandleBookDelay()
 		{
-			bookCreateDelay = float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(1002).lastValue);
+			bookCreateDelay = float.Parse(Singleton<ClassroomAbilityCtrl>.Instance.GetItemBonusValue(1002).lastValue, CultureInfo.InvariantCulture);
 			// The delay is kept at least one frame long, so passTime / delay in AddBookByPassTime
 			// does not divide by zero.
 			bookCreateDelay = Mathf.Max(Time.deltaTime, bookCreateDelay);

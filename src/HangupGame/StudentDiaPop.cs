@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Globalization;
 using HangupItem;
 using SOLNERIO.Language;
  
@@ -29,12 +30,12 @@ namespace HangupGame
         {
             var config = Singleton<LocalConfigsCtrl>.Instance._GameConfig;
             // Config values are strings parsed once at Awake. Non-numeric text throws.
-            _DiaPop_RandDelayMin = float.Parse(config.DiaPop_RandTimeMin);
-            _DiaPop_RandDelayMax = float.Parse(config.DiaPop_RandTimeMax);
+            _DiaPop_RandDelayMin = float.Parse(config.DiaPop_RandTimeMin, CultureInfo.InvariantCulture);
+            _DiaPop_RandDelayMax = float.Parse(config.DiaPop_RandTimeMax, CultureInfo.InvariantCulture);
             _DiaPop_CountNormal = int.Parse(config.DiaPop_CountNormal);
             _DiaPop_CountSp = int.Parse(config.DiaPop_CountSp);
-            _DiaPop_LifeTimeMin = float.Parse(config.DiaPop_LifeTimeMin);
-            _DiaPop_LifeTimeMax = float.Parse(config.DiaPop_LifeTimeMax);
+            _DiaPop_LifeTimeMin = float.Parse(config.DiaPop_LifeTimeMin, CultureInfo.InvariantCulture);
+            _DiaPop_LifeTimeMax = float.Parse(config.DiaPop_LifeTimeMax, CultureInfo.InvariantCulture);
         }
 
         protected override void OnAwake()

@@ -94,6 +94,9 @@ namespace Utility
         public virtual void OnDisable()
         {
             EventCentre.RemoveListener(GameEventType.PerSecond_NoArgs, this.Persecond);
+            // A running sync tween stops here; OnEnable jumps the bar to the current value.
+            if (null != this._BarMove_Tween)
+                this._BarMove_Tween.Kill();
         }
 
         private void Persecond()

@@ -16,6 +16,23 @@ public class NotificationTests
 
     private static void Near(int actual, int expected) => Assert.InRange(actual, expected - 30, expected + 2);
 
+    /// <summary>Runs the check with the local clock in a whole-hour zone where it is now that hour.</summary>
+    private static void AtLocalHour(int hour, Action check)
+    {
+        int offset = (hour - DateTime.UtcNow.Hour + 36) % 24 - 12;
+        Environment.SetEnvironmentVariable("TZ", $"Etc/GMT{(offset > 0 ? "-" : "+")}{Math.Abs(offset)}");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            check();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", null);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
     [Fact]
     public void Pause_SchedulesWhatHolds_ResumeCancels_QuitSchedulesAgain()
     {
@@ -87,18 +104,24 @@ public class NotificationTests
     }
 
     [Fact]
-    public void SignReminder_OnTheRewardDay_OnlyWhileNotSignedToday()
+    public void SignReminder_OnTheRewardDay_OnlyWhileNotSignedToday_AndBefore18()
     {
         TestGame.Start();
         var signs = Singleton<Sign.SignCtrl>.Instance.signRecord._SignData;
         try
         {
             signs.AddRange(new[] { "2026-01-01", "2026-01-02", "2026-01-03" });
-            Assert.True(NotificationTool.GetSignDelay(3, out int delay));
-            Near(delay, Until(0, 18));
-            Assert.False(NotificationTool.GetSignDelay(7, out _));
-            signs[2] = DateTime.Now.ToString("yyyy-MM-dd");
-            Assert.False(NotificationTool.GetSignDelay(3, out _));
+            AtLocalHour(10, () =>
+            {
+                Assert.True(NotificationTool.GetSignDelay(3, out int delay));
+                Near(delay, Until(0, 18));
+                Assert.False(NotificationTool.GetSignDelay(7, out _));
+                signs[2] = DateTime.Now.ToString("yyyy-MM-dd");
+                Assert.False(NotificationTool.GetSignDelay(3, out _));
+            });
+            // Past 18:00 today's reminder would be in the past: none.
+            signs[2] = "2026-01-03";
+            AtLocalHour(20, () => Assert.False(NotificationTool.GetSignDelay(3, out _)));
         }
         finally
         {

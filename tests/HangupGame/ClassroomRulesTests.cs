@@ -55,11 +55,16 @@ public class ClassroomRulesTests
             TestGame.Frames(0.1f);
             Assert.Equal(StateID.Classmate_Normal, sleeping._FSM.GetCurrentStateID());
 
-            // An item on a student takes one on entry, then one each BonusValue2 (1 s) while touching.
+            // An item on a student takes one on entry, then one each BonusValue2 (1 s) while touching,
+            // whatever the case of the student's name; another collider leaving restarts the count.
             var target = view._AllClassmateNode[2];
+            target.name = "Student_1_3";
             target._Data.nowBookNumber = 5;
-            item.transform.position = target.transform.position;
-            TestGame.Frames(2.05f);
+            var other = new GameObject("Other").AddComponent<BoxCollider2D>();
+            other.transform.position = item.transform.position = target.transform.position;
+            TestGame.Frames(0.5f);
+            Object.Destroy(other.gameObject);
+            TestGame.Frames(2.2f);
             Assert.Equal(2, target._Data.nowBookNumber);
 
             // Paused, it stops moving.
@@ -94,7 +99,7 @@ public class ClassroomRulesTests
     }
 
     [Fact]
-    public void LevelUp_StopsAtTheFirstUnpaidLevel_AndForceUpAddsFreely()
+    public void LevelUp_StopsAtTheFirstUnpaidLevelOrTheCap_AndForceUpAddsFreely()
     {
         TestGame.Start();
         var ctrl = Singleton<ClassroomAbilityCtrl>.Instance;
@@ -109,6 +114,11 @@ public class ClassroomRulesTests
             Assert.Equal(("3", "20"), (state.lv, player.LearnPoint));
             ctrl.LevelUp(1003, 5, true);
             Assert.Equal(("8", "20"), (state.lv, player.LearnPoint));
+            // One level below rank 0's cap of 20, a request for three buys only the one.
+            player.LearnPoint = "100000";
+            state.lv = "19";
+            ctrl.LevelUp(1003, 3);
+            Assert.Equal("20", state.lv);
             Assert.Equal(3, ctrl.ItemUnlockNeed(1004));
         }
         finally

@@ -8,6 +8,7 @@ public class ClassroomTests
 {
     private const string Seats = "GameView_HangUp/Seats/";
     private const string Enter = "click EnterClassroomButton";
+    private const string German = "de_DE.UTF-8";
 
     private static int Now => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
@@ -40,8 +41,11 @@ public class ClassroomTests
     [Fact]
     public void Notebooks_PileUpByState_UpToTheMax()
     {
-        // Item 1002's 5 s, less 20 % (character 1012): a notebook each 4 s.
-        using var normal = Start(Classroom(1, Students(0, 9), $",\"OwnCharacterState\":{{\"_List\":[{Own("1012", 1)}]}}"));
+        // Item 1002's 4.9 s at level 2, less 20 % (character 1012): a notebook each 3.92 s, in a
+        // locale that writes 4,9 too.
+        using var normal = Start(Classroom(1, Students(0, 9),
+            $",\"HangupItemStates\":{{\"_List\":[{{\"ID\":1002,\"lv\":\"2\"}}]}},\"OwnCharacterState\":{{\"_List\":[{Own("1012", 1)}]}}"));
+        normal.Culture = German;
         normal.Run(Enter, "wait 9");
         Assert.Equal(new[] { 2, 10 }, Books(normal));
 
@@ -56,6 +60,7 @@ public class ClassroomTests
     public void Tap_TakesANotebook_PaysPoints_AndShowsAPaper()
     {
         using var host = Start(Classroom(1, Students(2, 3), $",\"OwnCharacterState\":{{\"_List\":[{Own("1014", 1)}]}}", ",\"LearnPoint\":\"1000\""));
+        host.Culture = German;
         var screens = Screens(host.Run(Enter, "wait 1", "touch student_1_2", "screen", "wait 2.1", "screen", "quit"));
         Assert.Contains(Seats + "student_1_2/Render/Hangup_Papers(Clone)/Paper: text \"纸\"", screens[0]);
         Assert.DoesNotContain(Seats + "student_1_2/DialoguePop/Text", screens[0]);
@@ -71,6 +76,7 @@ public class ClassroomTests
         using var host = Start(Classroom(1, Students(0, 0, 0),
             $",\"HangupItemStates\":{{\"_List\":[{{\"ID\":1003,\"lv\":\"9\"}},{{\"ID\":1004,\"lv\":\"20\"}}]}},\"OwnCharacterState\":{{\"_List\":[{Own("1011", 1)}]}}",
             ",\"LearnPoint\":\"700\""));
+        host.Culture = German;
         string output = host.Run(Enter, "wait 1", "click Ability_1002", "click Ability_1002", "click Ability_1002",
             "click Ability_1003", "screen", "click Ability_1003", "click Ability_1004", "wait 1.1", "screen", "quit");
         var screens = Screens(output);

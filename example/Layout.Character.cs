@@ -1,5 +1,5 @@
-// The host's scene, area 3: the character list button and the new-character listener on the main
-// screen, the list pop and its item prefab.
+// The host's scene for the exceptional students: the character list button and the new-character
+// listener on the main screen, the list pop and its item prefab.
 using Character;
 using RedPoint;
 using UnityEngine;

@@ -1,5 +1,6 @@
-// The host's scene, area 5: the classroom view (36 seats, the abilities, the mini-game items, the
-// 1017 skill and its bar, the side panel), the student skins, the papers and the classroom's pops.
+// The host's scene for the classroom: the classroom view (36 seats, the abilities, the mini-game
+// items, the 1017 skill and its bar, the side panel), the student skins, the papers and the
+// classroom's pops.
 using System.Linq;
 using HangupGame;
 using UnityEngine;

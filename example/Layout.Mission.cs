@@ -1,4 +1,5 @@
-// The host's scene, area 6: the missions tab's list and its row prefab, and the double-reward pop.
+// The host's scene for the daily missions: the missions tab's list and its row prefab, and the
+// double-reward pop.
 using DailyMission;
 using Emoji;
 using RedPoint;

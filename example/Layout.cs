@@ -1,5 +1,6 @@
 // The host's scene, as the game's scene and prefabs would hold them: the start object, the UI root
-// with its layers, the main screen and the window prefabs. Each area adds what it shows.
+// with its layers, the main screen and the window prefabs. Each part of this class adds what its
+// screens show.
 using Common.Button;
 using HangupGame.Classroom;
 using UnityEngine;

@@ -145,7 +145,7 @@ namespace DailyMission
                 }
                 // Both arguments are ints, so the upper bound is excluded and the index stays in
                 // range.
-                var take = conditionMeetMissions[(int)UnityEngine.Random.Range(0, conditionMeetMissions.Count)];
+                var take = conditionMeetMissions[UnityEngine.Random.Range(0, conditionMeetMissions.Count)];
                 var value = take.Value;
                 conditionMeetMissions.Remove(take);
                 newIDs.Add(value.GetMissionConfigID.ToString());
@@ -217,7 +217,7 @@ namespace DailyMission
                     Singleton<PlayerDataCtrl>.Instance.AppendStarPoint(getSPt);
                     str.Append($"[{EmojiID.StarPoint}]+{getSPt}");
                 }
-                UIRoot.Instance.ShowMessageCenter($"{str.ToString()}");
+                UIRoot.Instance.ShowMessageCenter(str.ToString());
                 //默认所有加成在这里处理了
             };
             // Doubleable missions pay only when the popup closes, using the popup's _IsDouble

@@ -39,7 +39,7 @@ namespace DailyMission
                 return;
 
             // Requires a MissionRectRender on this GameObject.
-            base.GetComponent<MissionRectRender>().Render((BaseDailyMissionInfo)data);
+            base.GetComponent<MissionRectRender>().Render(_CurRenderInfo);
         }
         /// <summary>
         /// Re-render on enable as well, for items reactivated with data already set.

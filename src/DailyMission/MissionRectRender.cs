@@ -55,10 +55,10 @@ namespace DailyMission
             this._Icon.sprite = MonoSingleton<AssetBundleManager>.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, string.Format("Mission_{0}", this._CurRenderInfo._Config.ID));
 
             //#Fill
-            int curTime = (int)this._CurRenderInfo._MissionProgress.CurrentCount;
+            int curTime = this._CurRenderInfo._MissionProgress.CurrentCount;
             // Progress is clamped for display: a count of 7 with a need of 5 shows 5/5 and a full
             // bar; a negative count shows 0.
-            int maxTime = (int)this._CurRenderInfo._NeedValue;
+            int maxTime = this._CurRenderInfo._NeedValue;
             curTime = Mathf.Clamp(curTime, 0, maxTime);
             float percent = (float)curTime / maxTime;
             this._FillProgress.fillAmount = percent;

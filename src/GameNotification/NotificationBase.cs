@@ -48,9 +48,9 @@ namespace GameNotification
 
         protected virtual void SendNotification(int timeDelay)
         {
-            var pt_t = _TopicID.ToLanguage();
-            var pt_c = _ContentID.ToLanguage();
-            LocalNotification.SendNotification(_NotifyID, timeDelay, pt_t, pt_c);
+            var title = _TopicID.ToLanguage();
+            var content = _ContentID.ToLanguage();
+            LocalNotification.SendNotification(_NotifyID, timeDelay, title, content);
         }
         protected void CancelNotification()
         {

@@ -117,18 +117,18 @@ namespace Utility
             // Animates from the last synced value by offsetValue over one second, killing any
             // running tween first; the synced fields are left unchanged. Current 40 with offset
             // -10 moves the display from 40 to 30.
-            float baseValue2 = this._SyncTime_BarCurrent;
+            float tweenValue = this._SyncTime_BarCurrent;
             _BarMove_Tween = DOTween.To(
                 () =>
                 {
-                    return baseValue2;
+                    return tweenValue;
                 },
                 (float x) =>
                 {
-                    baseValue2 = x;
-                    this.UpdateBar(baseValue2);
+                    tweenValue = x;
+                    this.UpdateBar(tweenValue);
                 },
-                baseValue2+ offsetValue, 1)
+                tweenValue+ offsetValue, 1)
                 .SetEase(Ease.Linear).OnComplete(onComplete);
         }
 
